@@ -1,0 +1,50 @@
+using LanneDex.CrossFire.Client.ClientComponentsFramework;
+using LanneDex.CrossFire.Client.Core;
+using LanneDex.CrossFire.Client.VideoClientComponents;
+using LanneDex.CrossFire.Common.Core;
+using LanneDex.CrossFire.Common.DataServiceLayer;
+using LanneDex.CrossFire.Common.VideoObjectDefinitions;
+using Dranetia.NextGenConnectedProgram.Video.Objects;
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using VxSdkNet;
+using VxSdkNet.Results;
+
+namespace Dranetia.NextGenConnectedProgram.Video.Client
+{
+  /// <summary>
+  /// Registers this component for DranetiaVideoServer objects, so opening one runs the edit
+  /// executor by default.
+  /// </summary>
+  [ClientComponent(typeof(DranetiaVideoServer), DefaultVerb = "LanneDex.CrossFire.Client.ClientComponentsFramework.EditExecutor")]
+  public sealed class VxVideoServerClientComponent : VideoServerClientComponentBase
+  {
+    [ClientComponentEditUI]
+    public Control ClientComponentEditUI
+    {
+      get { return new VxVideoServerEditor(); }
+    }
+
+    /// <summary>
+    /// Keeps the base executors except the three view ones, so the server can only be edited, not
+    /// viewed.
+    /// </summary>
+    public override void RegisterExecutors()
+    {
+      base.RegisterExecutors();
+
+      Executors.Remove("LanneDex.CrossFire.Client.ClientComponentsFramework.ViewExecutor");
+      Executors.Remove("LanneDex.CrossFire.Client.ClientComponentsFramework.PopupViewExecutor");
+      Executors.Remove("LanneDex.CrossFire.Client.ClientComponentsFramework.ViewCurrentTabExecutor");
+    }
+
+    /// <summary>
+    /// Cameras found under this server are DranetiaCamera objects.
+    /// </summary>
+    public override Type CameraType
+    {
+      get { return typeof(DranetiaCamera); }
+    }
+  }
+}
