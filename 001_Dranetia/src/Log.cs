@@ -151,7 +151,16 @@ namespace Dranetia
 			Video = 0x02,
 			Events = 0x04,
 			Ptz = 0x08,
-			Server = 0x10
+			Server = 0x10,
+			Debug = 0x20,
+			Error = 0x40,
+			EventHandling = 0x80,
+			Generic = 0x100,
+			Import = 0x200,
+			Initialization = 0x400,
+			Manual = 0x800,
+			Operator = 0x1000,
+			VideoClient = 0x2000
 		}
 
 		static readonly object Sync = new object();
