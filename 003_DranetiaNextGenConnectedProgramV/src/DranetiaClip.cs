@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using VxSdkNet;
-using VxSdkNet.Results;
+using static VxSdkNet.Results;
 using Dranetia.NextGenConnectedProgram.Video.Objects;
 
 namespace Dranetia.NextGenConnectedProgram.Video.Client

@@ -9,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using VxSdkNet;
-using VxSdkNet.Results;
+using static VxSdkNet.Results;
 
 namespace Dranetia.NextGenConnectedProgram.Video.Client
 {

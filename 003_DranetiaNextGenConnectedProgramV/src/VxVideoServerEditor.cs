@@ -12,7 +12,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using VxSdkNet;
-using VxSdkNet.Results;
+using static VxSdkNet.Results;
 
 namespace Dranetia.NextGenConnectedProgram.Video.Client
 {

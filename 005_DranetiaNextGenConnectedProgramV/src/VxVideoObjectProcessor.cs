@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using VxSdkNet;
-using VxSdkNet.Filters;
+using static VxSdkNet.Filters;
 using Dranetia.NextGenConnectedProgram.Video.Objects;
 using SoftwareHouse.CrossFire.Common.ClientInterfaceLayer;
 using SoftwareHouse.CrossFire.Common.Core;
