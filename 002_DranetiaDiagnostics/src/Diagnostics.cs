@@ -23,9 +23,8 @@ namespace Dranetia.Diagnostics
         /// </summary>
         public static void RunInstallationDiagnostic()
         {
-            var message = MessageHandler.StatusMessage;
-            message.Info(string.Empty);
-            message.Info("{0} installation diagnostic {1}", IsServer ? "Server" : "Client", DateTime.Now.ToString("MMM dd, yyyy (hh:mm tt)"));
+            MessageHandler.StatusMessage.Info(string.Empty);
+            MessageHandler.StatusMessage.Info("{0} installation diagnostic {1}", IsServer ? "Server" : "Client", DateTime.Now.ToString("MMM dd, yyyy (hh:mm tt)"));
             CheckMachineSpecs();
             CheckOs();
             CheckGraphics();
@@ -36,9 +35,8 @@ namespace Dranetia.Diagnostics
 
         public static void RunVxDiagnostic(VXSystem system)
         {
-            var message = MessageHandler.StatusMessage;
-            message.Info(string.Empty);
-            message.Info("Dranetia VideoXpert diagnostic {0}\n", DateTime.Now.ToString("MMM dd, yyyy (hh:mm tt)"));
+            MessageHandler.StatusMessage.Info(string.Empty);
+            MessageHandler.StatusMessage.Info("Dranetia VideoXpert diagnostic {0}\n", DateTime.Now.ToString("MMM dd, yyyy (hh:mm tt)"));
 
             // Data sources are fetched before the host is tested, so an unconnected system still
             // makes this call; an empty filter dictionary asks for every data source.
@@ -49,11 +47,11 @@ namespace Dranetia.Diagnostics
             // entirely.
             if (host == null)
             {
-                message.Warning("Unable to connect to the VideoXpert System.");
+                MessageHandler.StatusMessage.Warning("Unable to connect to the VideoXpert System.");
                 return;
             }
 
-            message.Info("VideoXpert System: {0} - {1} - v.{2}", system.Name, host.Ip, host.Version);
+            MessageHandler.StatusMessage.Info("VideoXpert System: {0} - {1} - v.{2}", system.Name, host.Ip, host.Version);
             ListCameras(dsList);
             CheckCameras(dsList);
         }
