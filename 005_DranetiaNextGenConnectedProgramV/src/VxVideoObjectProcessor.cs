@@ -600,16 +600,18 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
         public void ReportVideoCameraAlarm(VideoCamera camera, VideoCameraAlarm alarmType, bool on, string alarmDescription)
         {
             var errorCode = JournalLogNetVideoActivityCode.NetvideoCameraAlarm;
-            // Only local motion and the two local inputs go to the journal. Any other alarm type
-            // returns before the camera state changes.
+            // Motion goes to the journal as local motion and Alarm as local input 1. Any other
+            // alarm type returns before the camera state changes.
             switch (alarmType)
             {
                 case VideoCameraAlarm.Localmotion:
+                case VideoCameraAlarm.Motion:
                     errorCode = on
                         ? JournalLogNetVideoActivityCode.NetvideoCameraLocalMotionDetectionAlarmMotionStarted
                         : JournalLogNetVideoActivityCode.NetvideoCameraLocalMotionDetectionAlarmMotionEnded;
                     break;
                 case VideoCameraAlarm.Localinput1:
+                case VideoCameraAlarm.Alarm:
                     errorCode = on
                         ? JournalLogNetVideoActivityCode.NetvideoCameraLocalAlarmInput1Active
                         : JournalLogNetVideoActivityCode.NetvideoCameraLocalAlarmInput1Inactive;
