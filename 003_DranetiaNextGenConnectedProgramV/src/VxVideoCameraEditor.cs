@@ -273,9 +273,9 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
 
                                 // We can't just search the list; first we need this to be an instantaneous lookup, not one that requires us to walk the entire list.
                                 // Second, the IDs are not a simple numeric range (e.g., 1 to N), but a list of string GUID which we get in some unknown or random order.
-                                if (system.DataSources.Count >= cameraNumber - 1)
+                                var camerasList = system.GetDataSources(new Dictionary<VxSdkNet.Filters.Value, string>()).Where(c => ((c.Type == VxSdkNet.DataSource.Types.Camera) && (string.IsNullOrEmpty(c.Id) == false))).OrderBy(c => c.Id).ToList();
+                                if (camerasList.Count >= cameraNumber)
                                 {
-                                    var camerasList = system.GetDataSources(new Dictionary<VxSdkNet.Filters.Value, string>()).Where(c => ((c.Type == VxSdkNet.DataSource.Types.Camera) && (string.IsNullOrEmpty(c.Id) == false))).OrderBy(c => c.Id).ToList();
                                     // The list holds only camera data sources with a non-empty Id,
                                     // sorted by Id, so camera number N maps to index N - 1 in that
                                     // order; for example, number 3 picks the third camera by

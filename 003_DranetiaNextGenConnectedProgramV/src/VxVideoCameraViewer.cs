@@ -1160,8 +1160,8 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
 
         private void fastForwardBtn_Click(object sender, EventArgs e)
         {
-            // Fast forward is ignored once the last timestamp lies after the clip's time range.
-            if (CurrentClip.TimeRange.Where(_viewer.LastUtcTimeStamp) == ClipTime.Position.After)
+            // Fast forward is ignored once the last timestamp reaches the end of the clip's time range.
+            if (CurrentClip.TimeRange.Where(_viewer.LastUtcTimeStamp) == ClipTime.Position.End)
             {
                 return;
             }
@@ -1192,8 +1192,8 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
 
         private void fastReverseBtn_Click(object sender, EventArgs e)
         {
-            // Fast reverse is ignored once the last timestamp lies before the clip's time range.
-            if (CurrentClip.TimeRange.Where(_viewer.LastUtcTimeStamp) == ClipTime.Position.Before)
+            // Fast reverse is ignored once the last timestamp reaches the start of the clip's time range.
+            if (CurrentClip.TimeRange.Where(_viewer.LastUtcTimeStamp) == ClipTime.Position.Start)
                 return;
 
             try

@@ -1,9 +1,9 @@
-using LanneDex.CrossFire.Client.ClientComponentsFramework;
-using LanneDex.CrossFire.Client.Core;
-using LanneDex.CrossFire.Client.VideoClientComponents;
-using LanneDex.CrossFire.Common.Core;
-using LanneDex.CrossFire.Common.DataServiceLayer;
-using LanneDex.CrossFire.Common.VideoObjectDefinitions;
+using SoftwareHouse.CrossFire.Client.ClientComponentsFramework;
+using SoftwareHouse.CrossFire.Client.Core;
+using SoftwareHouse.CrossFire.Client.VideoClientComponents;
+using SoftwareHouse.CrossFire.Common.Core;
+using SoftwareHouse.CrossFire.Common.DataServiceLayer;
+using SoftwareHouse.CrossFire.Common.VideoObjectDefinitions;
 using Dranetia.NextGenConnectedProgram.Video.Objects;
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
   /// Registers this component for DranetiaVideoServer objects, so opening one runs the edit
   /// executor by default.
   /// </summary>
-  [ClientComponent(typeof(DranetiaVideoServer), DefaultVerb = "LanneDex.CrossFire.Client.ClientComponentsFramework.EditExecutor")]
+  [ClientComponent(typeof(DranetiaVideoServer), DefaultVerb = "SoftwareHouse.CrossFire.Client.ClientComponentsFramework.EditExecutor")]
   public sealed class VxVideoServerClientComponent : VideoServerClientComponentBase
   {
     [ClientComponentEditUI]
@@ -34,9 +34,9 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
     {
       base.RegisterExecutors();
 
-      Executors.Remove("LanneDex.CrossFire.Client.ClientComponentsFramework.ViewExecutor");
-      Executors.Remove("LanneDex.CrossFire.Client.ClientComponentsFramework.PopupViewExecutor");
-      Executors.Remove("LanneDex.CrossFire.Client.ClientComponentsFramework.ViewCurrentTabExecutor");
+      Executors.Remove("SoftwareHouse.CrossFire.Client.ClientComponentsFramework.ViewExecutor");
+      Executors.Remove("SoftwareHouse.CrossFire.Client.ClientComponentsFramework.PopupViewExecutor");
+      Executors.Remove("SoftwareHouse.CrossFire.Client.ClientComponentsFramework.ViewCurrentTabExecutor");
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-using LanneDex.CrossFire.Client.VideoClientComponents;
+using SoftwareHouse.CrossFire.Client.VideoClientComponents;
 
 namespace Dranetia.NextGenConnectedProgram.Video.Client
 {

@@ -1,9 +1,9 @@
-using LanneDex.CrossFire.Client.ClientComponentsFramework;
-using LanneDex.CrossFire.Client.Core;
-using LanneDex.CrossFire.Client.VideoClientComponents;
-using LanneDex.CrossFire.Common.Core;
-using LanneDex.CrossFire.Common.DataServiceLayer;
-using LanneDex.CrossFire.Common.VideoObjectDefinitions;
+using SoftwareHouse.CrossFire.Client.ClientComponentsFramework;
+using SoftwareHouse.CrossFire.Client.Core;
+using SoftwareHouse.CrossFire.Client.VideoClientComponents;
+using SoftwareHouse.CrossFire.Common.Core;
+using SoftwareHouse.CrossFire.Common.DataServiceLayer;
+using SoftwareHouse.CrossFire.Common.VideoObjectDefinitions;
 using Dranetia.NextGenConnectedProgram.Video.Objects;
 using System;
 using System.Collections.Generic;

@@ -123,6 +123,8 @@ namespace SoftwareHouse.CrossFire.Common.ClientInterfaceLayer
         // each '?' takes the next value.
         public object[] Find(string filter, params object[] values)
         {
+            if (Count == 0)
+                return new object[0];
             var table = new DataTable { Locale = CultureInfo.InvariantCulture };
             table.Columns.Add("ObjectID", typeof(int));
             table.Columns.Add("#", typeof(int));

@@ -34,7 +34,7 @@ namespace SoftwareHouse.CrossFire.Common.ObjectDefinitions
 
 namespace SoftwareHouse.CrossFire.Common.DataServiceLayer
 {
-    public interface IDataServiceObject
+    public interface IDataServiceObject : IDisposable
     {
         ObjectKey ObjectKey { get; }
         ObjectState State { get; }
