@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -21,7 +19,7 @@ namespace Dranetia.Tests
 {
     public class ClientEditorTests : IDisposable
     {
-        static readonly int Port = FreePort();
+        static readonly int Port = TestStore.FreePort();
         readonly string dir = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"));
         // The texts of the message boxes that the editors showed; the tests close them, as a user would.
         readonly List<string> messages = new List<string>();
@@ -53,15 +51,6 @@ namespace Dranetia.Tests
         public void Dispose()
         {
             Directory.Delete(dir, true);
-        }
-
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
         }
 
         static DranetiaVideoServer StoredServer(params DranetiaCamera[] cameras)
@@ -112,18 +101,9 @@ namespace Dranetia.Tests
         // Opens the component's editor window on the object, closes the message boxes it shows, and closes it after the test.
         void Edit<TEditor>(ClientComponentBase component, DataServiceObject target, Action<FormTemplate, TEditor> test) where TEditor : Control
         {
-            using (var closer = new System.Windows.Forms.Timer { Interval = 100 })
+            using (TestStore.CloseDialogs(f => messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f) as string ?? f.Text)))
             using (var form = (FormTemplate)new EditExecutor().Execute(component, target))
             {
-                closer.Tick += (s, e) =>
-                {
-                    foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f) as string ?? f.Text);
-                        f.Close();
-                    }
-                };
-                closer.Start();
                 for (var end = DateTime.Now.AddSeconds(10); !form.Visible && DateTime.Now < end; Thread.Sleep(20))
                     Application.DoEvents();
                 test(form, form.Controls.OfType<TEditor>().Single());
@@ -190,7 +170,7 @@ namespace Dranetia.Tests
                 Type(editor, "127.0.0.1", Port, "admin", "wrong");
                 Click(editor, "connectServerBtn");
                 Assert.False(online.Checked);
-                Type(editor, "127.0.0.1", FreePort(), "admin", "pw");
+                Type(editor, "127.0.0.1", TestStore.FreePort(), "admin", "pw");
                 Click(editor, "connectServerBtn");
             });
             Assert.Equal(new[] { "Login failed", "Unknown error occured" }, messages);

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Dranetia.Diagnostics;
 using Microsoft.CSharp;
 using Microsoft.Win32;
@@ -146,10 +144,7 @@ namespace Dranetia.Tests
     [Fact]
     public void VxDiagnosticListsCrossFireCamerasAndBadNumbers()
     {
-      var listener = new TcpListener(IPAddress.Loopback, 0);
-      listener.Start();
-      var port = ((IPEndPoint) listener.LocalEndpoint).Port;
-      listener.Stop();
+      var port = TestStore.FreePort();
       var file = Path.Combine(dir, "systems.xml");
       File.WriteAllText(file, string.Format(@"<VxSystems>
   <System id='s1' name='Test System' version='3.1' address='127.0.0.1' port='{0}' graceEnd='2099-01-01T00:00:00Z'>

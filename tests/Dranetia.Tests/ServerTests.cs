@@ -4,8 +4,6 @@ using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceProcess;
 using System.Threading;
@@ -36,10 +34,7 @@ namespace Dranetia.Tests
 
         public ServerTests()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            port = TestStore.FreePort();
             vx = Path.Combine(dir, "vx.xml");
             Environment.SetEnvironmentVariable("VX_SYSTEMS", vx);
             Environment.SetEnvironmentVariable("SERVICES_DIR", Path.Combine(dir, "services"));

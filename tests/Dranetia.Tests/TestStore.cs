@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,6 +19,31 @@ namespace Dranetia.Tests
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("CCURE_DATA", dir);
             return dir;
+        }
+
+        public static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            var port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        // Closes each modal dialog that the code under test opens, as a user would, after handing it to seen.
+        public static Timer CloseDialogs(Action<Form> seen)
+        {
+            var closer = new Timer { Interval = 100 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    seen(f);
+                    f.Close();
+                }
+            };
+            closer.Start();
+            return closer;
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -19,7 +17,7 @@ namespace Dranetia.Tests
 {
     public class ViewerTests : IDisposable
     {
-        static readonly int Port = FreePort();
+        static readonly int Port = TestStore.FreePort();
         readonly string dir = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
         readonly string vxFile;
         // Titles of the modal dialogs that the viewer opened; the tests close them, as a user would.
@@ -82,15 +80,6 @@ namespace Dranetia.Tests
             Directory.Delete(dir, true);
         }
 
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         static DranetiaCamera Camera(string name, int number, string guid, bool enabled)
         {
             return new DranetiaCamera { Name = name, Number = number, VideoCamera_VxGuid = guid, VideoCamera_Socket = "127.0.0.1:554", VideoCamera_Type = 1, Enabled = enabled };
@@ -129,17 +118,8 @@ namespace Dranetia.Tests
         void WithView(Func<Form> open, Action<VxVideoCameraViewer> test)
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            using (var closer = new System.Windows.Forms.Timer { Interval = 100 })
+            using (TestStore.CloseDialogs(f => dialogs.Add(f.Text)))
             {
-                closer.Tick += (s, e) =>
-                {
-                    foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        dialogs.Add(f.Text);
-                        f.Close();
-                    }
-                };
-                closer.Start();
                 var form = open();
                 try
                 {
