@@ -263,6 +263,8 @@ namespace Dranetia.Tests
 
                     Click(viewer, "btnLast2");
                     Until(() => viewer.RecordedVideoTrack.Value >= 1);
+                    // Snapshot files are named to the second.
+                    Thread.Sleep(1000);
                     var recorded = viewer.EmailSnapshot();
                     Assert.NotEqual(live, recorded);
                     Assert.True(IsJpeg(recorded));
