@@ -151,10 +151,10 @@ namespace Dranetia.Tests
     <User name='admin' password='pw' />
     <Device id='d1' model='m' type='CrossFireServer' ip='127.0.0.1' version='1' />
     <Device id='d2' model='m' type='Core' ip='127.0.0.1' version='1' />
-    <DataSource id='c1' name='Door' number='1' ip='10.0.0.1' state='Online' device='d1' />
-    <DataSource id='c2' name='Hall' number='1' ip='10.0.0.2' state='Online' device='d1' />
-    <DataSource id='c3' name='Yard' number='0' ip='10.0.0.3' state='Online' device='d1' />
-    <DataSource id='c4' name='Core camera' number='-5' ip='10.0.0.4' state='Online' device='d2' />
+    <DataSource id='c1' name='Door' number='1' ip='127.0.0.1' state='Online' device='d1' />
+    <DataSource id='c2' name='Hall' number='1' ip='127.0.0.2' state='Online' device='d1' />
+    <DataSource id='c3' name='Yard' number='0' ip='127.0.0.3' state='Online' device='d1' />
+    <DataSource id='c4' name='Core camera' number='-5' ip='127.0.0.4' state='Online' device='d2' />
   </System>
 </VxSystems>", port));
       var previous = Environment.GetEnvironmentVariable("VX_SYSTEMS");
@@ -177,7 +177,7 @@ namespace Dranetia.Tests
         }
         var log = Log;
         Assert.Contains("VideoXpert System: Test System - 127.0.0.1 - v.3.1", log);
-        Assert.Contains("IP: 10.0.0.1  Name: Door", log);
+        Assert.Contains("IP: 127.0.0.1  Name: Door", log);
         Assert.DoesNotContain("Core camera", log);
         Assert.Contains("Total cameras available: 3", log);
         Assert.Contains("[ERROR] Duplicate camera number 1 with camera Hall", log);
