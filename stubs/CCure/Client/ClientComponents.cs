@@ -114,17 +114,14 @@ namespace SoftwareHouse.CrossFire.Client.ClientComponentsFramework
         }
     }
 
-    // The view executors open the component's view control; ShowView is written with the view host.
-    public abstract partial class ViewExecutorBase : Executor
+    // The view executors open the component's view control in a view window.
+    public abstract class ViewExecutorBase : Executor
     {
         public override Form Execute(SoftwareHouse.CrossFire.Client.Core.ClientComponentBase component, DataServiceObject target)
         {
-            Form window = null;
-            ShowView(component, target, ref window);
-            return window;
+            var view = component.CreateViewUI() as SoftwareHouse.CrossFire.Client.VideoClientComponents.VideoCameraViewControl;
+            return view == null ? null : SoftwareHouse.CrossFire.Client.VideoClientComponents.VideoViewView.Open(view, target);
         }
-
-        partial void ShowView(SoftwareHouse.CrossFire.Client.Core.ClientComponentBase component, DataServiceObject target, ref Form window);
     }
 
     public class ViewExecutor : ViewExecutorBase

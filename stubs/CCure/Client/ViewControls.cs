@@ -287,16 +287,3 @@ namespace SoftwareHouse.CrossFire.Client.VideoClientComponents
         }
     }
 }
-
-namespace SoftwareHouse.CrossFire.Client.ClientComponentsFramework
-{
-    public abstract partial class ViewExecutorBase
-    {
-        partial void ShowView(SoftwareHouse.CrossFire.Client.Core.ClientComponentBase component, DataServiceObject target, ref Form window)
-        {
-            var view = component.CreateViewUI() as VideoCameraViewControl;
-            if (view != null)
-                window = VideoViewView.Open(view, target);
-        }
-    }
-}

@@ -86,7 +86,12 @@ namespace SoftwareHouse.CrossFire.Common.ClientInterfaceLayer
 
         static bool IsOfType(Type t, string fullName)
         {
-            return t.GetInterfaces().Any(i => i.FullName == fullName) || Enumerable.Range(0, 20).Select(_ => t = t?.BaseType).Prepend(t).Any(b => b?.FullName == fullName);
+            if (t.GetInterfaces().Any(i => i.FullName == fullName))
+                return true;
+            for (; t != null; t = t.BaseType)
+                if (t.FullName == fullName)
+                    return true;
+            return false;
         }
 
         // Runs the object's own validation (Create for a new object, Update with the changed
@@ -198,9 +203,27 @@ namespace SoftwareHouse.CrossFire.Common.ClientInterfaceLayer
             return Load().Where(o => o.ParentID == parentID);
         }
 
+        static readonly Dictionary<string, Type> Types = new Dictionary<string, Type>();
+
+        // A type not loaded yet is looked for again next time.
+        static Type TypeOf(string fullName)
+        {
+            lock (Types)
+            {
+                Type type;
+                if (!Types.TryGetValue(fullName, out type))
+                {
+                    type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName)).FirstOrDefault(t => t != null);
+                    if (type != null)
+                        Types[fullName] = type;
+                }
+                return type;
+            }
+        }
+
         static DataServiceObject Materialize(XElement e)
         {
-            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType((string)e.Attribute("t"))).FirstOrDefault(t => t != null);
+            var type = TypeOf((string)e.Attribute("t"));
             if (type == null)
                 return null;
             var o = (DataServiceObject)Activator.CreateInstance(type, true);

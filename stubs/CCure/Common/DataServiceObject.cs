@@ -104,23 +104,10 @@ namespace SoftwareHouse.CrossFire.Common.DataServiceLayer
             }
         }
 
+        // Persistent names are the names of their properties.
         internal Type PropertyType(string name)
         {
-            PersistentPropertyAttribute a;
-            if (!PropertyMap(GetType()).TryGetValue(name, out a))
-                return typeof(string);
-            return GetType().GetProperty(name)?.PropertyType ?? DbTypes(a.DbType);
-        }
-
-        static Type DbTypes(DbType t)
-        {
-            switch (t)
-            {
-                case DbType.Int32: return typeof(int);
-                case DbType.Boolean: return typeof(bool);
-                case DbType.DateTime: return typeof(DateTime);
-                default: return typeof(string);
-            }
+            return PropertyMap(GetType()).ContainsKey(name) ? GetType().GetProperty(name).PropertyType : typeof(string);
         }
 
         public object this[string name]

@@ -124,7 +124,7 @@ namespace SoftwareHouse.CrossFire.ServerFramework
                 Console.WriteLine("No video server " + idOrName);
                 return "";
             }
-            ObjectStore.Delete(server.ObjectID);
+            ClientServerConnection.Instance.DeleteObject(server.ObjectKey);
             HostFiles.Journal(string.Format("Video server '{0}' (ID {1}) deleted", server.Name, server.ObjectID));
             return "";
         }
