@@ -25,8 +25,9 @@ namespace Dranetia
 				Directory.CreateDirectory(logDirPath);
 				var logPath = Path.Combine(logDirPath, fileName);
 				// ReadWrite sharing lets other processes read or write the file while it is open
-				// here.
-				_fStream = new FileStream(logPath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+				// here. Not Append, so that CheckFileLength can truncate what the file held before.
+				_fStream = new FileStream(logPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
+				_fStream.Seek(0, SeekOrigin.End);
 			}
 			catch (Exception ex)
 			{

@@ -263,14 +263,14 @@ namespace Dranetia.Diagnostics
             var mem = Utils.GetPhysicalMemoryCapacity();
             var cpu = Utils.GetCpu();
             MessageHandler.StatusMessage.Info("Computer: {0}; {1}G memory", cpu, mem);
-            // Memory is compared in gigabytes, so 2 means 2 GB, and CPU speed is in MHz as
-            // returned by Utils. Each failure logs the same message, so a machine below both
+            // Memory is compared in gigabytes, so 2 means 2 GB, and CPU speed in MHz, so 2400
+            // means 2.4 GHz. Each failure logs the same message, so a machine below both
             // limits gets it twice.
             if (mem < 2)
             {
                 MessageHandler.StatusMessage.Error(Resources.MinSpecsMessage);
             }
-            if (cpu.CpuMhz < 2.4)
+            if (cpu.CpuMhz < 2400)
             {
                 MessageHandler.StatusMessage.Error(Resources.MinSpecsMessage);
             }

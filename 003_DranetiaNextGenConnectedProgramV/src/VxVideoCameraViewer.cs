@@ -928,7 +928,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
         private bool IsStreamPlayable()
         {
             // Stream Playing is not allowed if already maximum streams (the configuration in client.exe.config) is playing.
-            if (DranetiaViewer.TotalStreamIds > MaxStreamsAllowed)
+            if (DranetiaViewer.TotalStreamIds >= MaxStreamsAllowed)
             {
                 _ShowWarning($"> {MaxStreamsAllowed} streams.");
                 Log.Warning(Log.Category.Error, "Failed to play more than {0} streams", MaxStreamsAllowed);
@@ -1657,7 +1657,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 if (!form.Text.Contains("Select"))
                     return;
                 VideoCamera.CurrentPreset = form.OperatingPreset;
-                var sharedPreset = new SharedPreset("PRESET", VideoCamera.CurrentPreset);
+                var sharedPreset = new SharedPreset("PRESET", PtzControl?.Presets.FirstOrDefault(p => p.Name.Contains(VideoCamera.CurrentPreset.ToString())));
                 GotoPreset(sharedPreset);
             }
             else

@@ -91,6 +91,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
 
         public void Dispose()
         {
+            VxSystem?.Dispose();
         }
 
         /// <summary>
@@ -191,11 +192,11 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
 
                     // Validate alarm is configured for this camera on this server
                     if (!_videoObjectProcessor.AlarmExist(DranetiaVideoServer, current, out configuredAlarms))
-                        return;
+                        continue;
 
                     // Validate current event corresponds to a configured alarm
                     if (!_IsThisAlarm(alarmName, configuredAlarms, current))
-                        return;
+                        continue;
 
                     // Complete processing based on event type
                     switch (systemEvent.SituationType)

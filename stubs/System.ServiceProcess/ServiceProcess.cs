@@ -146,13 +146,17 @@ namespace System.ServiceProcess
                 return done;
             }
             var signum = unixSignal.Assembly.GetType("Mono.Unix.Native.Signum");
-            var handles = new[] { "SIGINT", "SIGTERM" }.Select(n => (WaitHandle)Activator.CreateInstance(unixSignal, Enum.Parse(signum, n))).ToList();
+            var handles = Array.CreateInstance(unixSignal, 2);
+            handles.SetValue(Activator.CreateInstance(unixSignal, Enum.Parse(signum, "SIGINT")), 0);
+            handles.SetValue(Activator.CreateInstance(unixSignal, Enum.Parse(signum, "SIGTERM")), 1);
+            var waitAny = unixSignal.GetMethod("WaitAny", new[] { handles.GetType(), typeof(int) });
             new Thread(() =>
             {
+                // Both signals are waited on at once, so none is missed while the other is polled.
                 while (!done.WaitOne(0))
-                    if (handles.Any(h => h.WaitOne(100)))
+                    if ((int)waitAny.Invoke(null, new object[] { handles, 100 }) < handles.Length)
                         stop();
-                handles.ForEach(h => h.Dispose());
+                foreach (WaitHandle h in handles) h.Dispose();
             }) { IsBackground = true }.Start();
             return done;
         }

@@ -142,6 +142,13 @@ namespace Dranetia.Tests
         public void EventsBecomeAlarmsOnlyOnCamerasWithAnActiveConfiguredAlarm()
         {
             var s = Server(withAlarms: true);
+            // Camera 2, with no alarms, shares camera 1's device and comes first on it.
+            var doc = XDocument.Load(vx);
+            var yard = doc.Descendants("DataSource").Last();
+            yard.Remove();
+            yard.SetAttributeValue("device", "d1");
+            doc.Descendants("DataSource").First().AddBeforeSelf(yard);
+            doc.Save(vx);
             Assert.True(new Processor().Poll(s));
             Event("analytic/motion", "d1");
             Event("system/alarm_active", "d1");
@@ -189,9 +196,13 @@ namespace Dranetia.Tests
         public void ServerDeletedInCCureDropsItsConnection()
         {
             var s = Started();
-            Assert.True(Cache.Contains(s.ObjectID));
+            var events = 0;
+            ((Srv.ServerObject)Cache[s.ObjectID]).VxSystem.SystemEvent += e => events++;
             ClientServerConnection.Instance.DeleteObject(s.ObjectKey);
             Until(() => Cache.Count == 0);
+            Event("analytic/motion", "d1");
+            Thread.Sleep(2500);
+            Assert.Equal(0, events);
         }
 
         [Fact]
@@ -235,12 +246,14 @@ namespace Dranetia.Tests
             key.SetValue("LogMaskBits", 2);
             key.SetValue("MaxLogSize", 1);
             key.SetValue("LoggingDir", logs);
+            var file = Path.Combine(logs, "LORMEZA Server.log");
+            Directory.CreateDirectory(logs);
+            File.WriteAllText(file, "earlier run\n");
             try
             {
                 var source = new server::Dranetia.DranetiaLogSource(true);
                 source.TraceEvent(TraceEventType.Information, 1, "info line");
                 source.TraceEvent(TraceEventType.Warning, 1, "warning line");
-                var file = Path.Combine(logs, "LORMEZA Server.log");
                 Func<string> text = () => { using (var r = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) return r.ReadToEnd(); };
                 Assert.Contains("warning line", text());
                 Assert.DoesNotContain("info line", text());
@@ -250,6 +263,7 @@ namespace Dranetia.Tests
                     source.TraceEvent(TraceEventType.Error, 1, block);
                 Assert.InRange(new FileInfo(file).Length, 300 * 1024, 400 * 1024);
                 Assert.DoesNotContain("warning line", text());
+                Assert.DoesNotContain("earlier run", text());
                 source.Close();
             }
             finally

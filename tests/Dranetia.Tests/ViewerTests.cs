@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -62,7 +63,7 @@ namespace Dranetia.Tests
                                    "<DataInterface encoding='secondary' width='640' height='360' framerate='15' format='H264'/>";
             File.WriteAllText(vxFile, $@"<VxSystems><System id='s1' name='Test VX' version='3.2' address='127.0.0.1' port='{Port}' graceEnd='{ago(-720)}'>
 <User name='admin' password='pw'/>
-<DataSource id='ds-ptz' name='Lobby' number='1' ip='127.0.0.1' state='Online' ptz='true'>{streams}<Preset name='Door'/><Preset name='Desk'/><Pattern name='Tour'/>
+<DataSource id='ds-ptz' name='Lobby' number='1' ip='127.0.0.1' state='Online' ptz='true'>{streams}<Preset name='Preset 1 Door'/><Preset name='Preset 2 Desk'/><Pattern name='Tour'/>
 <Clip start='{ago(3)}' end='{ago(2)}' type='Motion'/><Clip start='{ago(1)}' type='Continuous'/></DataSource>
 <DataSource id='ds-off' name='Store' number='2' ip='127.0.0.1' state='Offline'>{streams}</DataSource>
 </System></VxSystems>");
@@ -160,6 +161,21 @@ namespace Dranetia.Tests
                 Assert.Equal(streams - 1, DranetiaViewer.TotalStreamIds);
                 viewer.OnControlActivatedChanged(true);
                 Assert.Equal(streams, DranetiaViewer.TotalStreamIds);
+
+                // With as many other streams playing as allowed, another viewer's playback is refused.
+                var max = typeof(VxVideoCameraViewer).GetField("_maxStreamsAllowed", BindingFlags.NonPublic | BindingFlags.Static);
+                max.SetValue(null, streams);
+                try
+                {
+                    var second = VideoViewView.Open(new Viewer(), Stored("Lobby"));
+                    Click(second, "btnLast2");
+                    Assert.Equal($"> {streams} streams.", Find(second, "warningLabel").Text);
+                    Assert.Equal(streams, DranetiaViewer.TotalStreamIds);
+                }
+                finally
+                {
+                    max.SetValue(null, 0);
+                }
             });
         }
 
@@ -281,9 +297,15 @@ namespace Dranetia.Tests
         {
             WithViewer("Lobby", viewer =>
             {
-                Assert.Equal(new[] { "Door", "Desk" }, viewer.Presets.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                Assert.Equal(new[] { "Preset 1 Door", "Preset 2 Desk" }, viewer.Presets.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
                 viewer.Presets.DropDownItems[1].PerformClick();
-                Assert.Equal("TriggerPreset Desk", PtzAction);
+                Assert.Equal("TriggerPreset Preset 2 Desk", PtzAction);
+                var presets = (ToolStripMenuItem)Find(viewer, "pnlView").ContextMenuStrip.Items["presetsToolStripMenuItem"];
+                presets.DropDownItems["selectPresetsToolStripMenuItem"].PerformClick();
+                var select = Application.OpenForms.Cast<Form>().Single(f => f.Text == "Select Preset");
+                ((NumericUpDown)Find(select, "numberUpDown")).Value = 1;
+                Click(select, "okButton");
+                Assert.Equal("TriggerPreset Preset 1 Door", PtzAction);
                 viewer.Patterns.DropDownItems[0].PerformClick();
                 Assert.Equal("TriggerPattern Tour", PtzAction);
 
