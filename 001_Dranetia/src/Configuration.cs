@@ -22,9 +22,9 @@ namespace Dranetia
 		{
 			try
 			{
-				var k = Registry.CurrentUser.OpenSubKey(_registryRoot);
-				if (k != null)
-					return k.GetValue(name, defaultValue) as string;
+				using (var k = Registry.CurrentUser.OpenSubKey(_registryRoot))
+					if (k != null)
+						return k.GetValue(name, defaultValue) as string;
 			}
 			catch (Exception ex)
 			{
@@ -37,9 +37,9 @@ namespace Dranetia
 		{
 			try
 			{
-				var k = Registry.LocalMachine.OpenSubKey(_registryRoot);
-				if (k != null)
-					return k.GetValue(name, defaultValue) as string;
+				using (var k = Registry.LocalMachine.OpenSubKey(_registryRoot))
+					if (k != null)
+						return k.GetValue(name, defaultValue) as string;
 			}
 			catch (Exception ex)
 			{
@@ -56,9 +56,9 @@ namespace Dranetia
 		{
 			try
 			{
-				var k = Registry.LocalMachine.OpenSubKey(_registryRoot);
-				if (k != null)
-					return (int)k.GetValue(name, defaultValue);
+				using (var k = Registry.LocalMachine.OpenSubKey(_registryRoot))
+					if (k != null)
+						return (int)k.GetValue(name, defaultValue);
 			}
 			catch (Exception ex)
 			{

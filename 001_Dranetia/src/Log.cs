@@ -238,7 +238,7 @@ namespace Dranetia
 
 		public static void Exception(Category category, Exception ex)
 		{
-			Error(category, ex.Message);
+			Error(category, "{0}", ex.Message);
 		}
 	}
 }

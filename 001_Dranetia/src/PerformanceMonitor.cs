@@ -55,15 +55,18 @@ namespace Dranetia
 			try
 			{
 				CollectCpuUsage();
+				double[] samples;
+				lock (CpuUsageList)
+					samples = CpuUsageList.ToArray();
 				// If we don't have enough samples assume usage is acceptable
-				if (CpuUsageList.Count < AvgCount)
+				if (samples.Length < AvgCount)
 					return true;
-				double sum = CpuUsageList.Sum();
+				double sum = samples.Sum();
 				// A sum of zero, such as the counter's first NextValue reading, falls through to
 				// false.
 				if (sum > 0)
 				{
-					double val = sum/CpuUsageList.Count;
+					double val = sum/samples.Length;
 					return val <= value;
 				}
 			}

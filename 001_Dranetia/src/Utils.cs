@@ -109,9 +109,10 @@ namespace Dranetia
 
 		public static bool Ping(string ipAddress)
 		{
-			var pingSender = new Ping();
+			PingReply reply;
 			// Waits at most 120 ms for a reply; a timeout returns false and is logged.
-			var reply = pingSender.Send(ipAddress, 120);
+			using (var pingSender = new Ping())
+				reply = pingSender.Send(ipAddress, 120);
 			if (reply != null && (reply.Status == IPStatus.Success))
 				return true;
 			Log.Error(Log.Category.Server, "Ping failed to {0}", ipAddress);

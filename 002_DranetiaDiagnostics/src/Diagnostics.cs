@@ -29,7 +29,14 @@ namespace Dranetia.Diagnostics
             CheckOs();
             CheckGraphics();
             TestFolders();
-            CheckVersions();
+            try
+            {
+                CheckVersions();
+            }
+            catch (Exception ex)
+            {
+                MessageHandler.StatusMessage.Error("{0}", ex.Message);
+            }
             ReadRegistry();
         }
 
@@ -165,8 +172,8 @@ namespace Dranetia.Diagnostics
             return ret;
         }
         /// <summary>
-        /// Checks service executables. Unlike the DLL check, a missing file is still passed to the
-        /// signature check, and a signature failure alone does not make the result false.
+        /// Checks service executables the way the DLL check does: a missing file gives one error,
+        /// and a signature failure makes the result false.
         /// </summary>
         private static bool CheckDranetiaService(string folder, params string[] names)
         {
@@ -181,7 +188,10 @@ namespace Dranetia.Diagnostics
                     MessageHandler.StatusMessage.Error("The file \"" + file + "\" does not exist");
                     ret = false;
                 }
-                CheckSignature(file);
+                else if (!CheckSignature(file))
+                {
+                    ret = false;
+                }
             }
 
             return ret;
@@ -231,8 +241,8 @@ namespace Dranetia.Diagnostics
             }
         }
         /// <summary>
-        /// Loads both assemblies to read their product versions. A missing file throws here, since
-        /// nothing in this method catches it.
+        /// Loads both assemblies to read their product versions. A missing file throws here, and
+        /// RunInstallationDiagnostic reports it as an error.
         /// </summary>
         private static void CheckVersions()
         {

@@ -68,8 +68,7 @@ namespace Dranetia.Diagnostics
     {
       try
       {
-        currentDiagnostic = (Diagnostic) e.Argument;
-        switch (currentDiagnostic)
+        switch ((Diagnostic) e.Argument)
         {
           case Diagnostic.Installation:
             Diagnostics.RunInstallationDiagnostic();
@@ -131,6 +130,7 @@ namespace Dranetia.Diagnostics
           // Read here on the UI thread before the worker starts, so the diagnostic sees the radio
           // choice made at click time.
           Diagnostics.IsServer = radServer.Checked;
+          currentDiagnostic = Diagnostic.Installation;
           backgroundWorker.RunWorkerAsync(Diagnostic.Installation);
           break;
 
@@ -182,6 +182,7 @@ namespace Dranetia.Diagnostics
            MessageBox.Show(Resources.LoginMessage, @"Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
           SetButtonToAbort(btnVideoXpertSystem);
+          currentDiagnostic = Diagnostic.VideoXpert;
           backgroundWorker.RunWorkerAsync(Diagnostic.VideoXpert);
           break;
 
@@ -197,9 +198,8 @@ namespace Dranetia.Diagnostics
     /// </summary>
     private bool SelectLormezaInstallationPath()
     {
-      // Seeds the dialog with the Renvenor folder under Program Files on first use.
-      if (null == Diagnostics.RuntimePath)
-        Diagnostics.RuntimePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles),
+      // Seeds the dialog with the Renvenor folder under Program Files until a path is chosen.
+      var seedPath = Diagnostics.RuntimePath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles),
           "Renvenor");
 
       for ( ; ; )
@@ -207,7 +207,7 @@ namespace Dranetia.Diagnostics
         var folderBrowserDialog = new FolderBrowserDialog
         {
           Description = Resources.SelectFolderMessage,
-          SelectedPath = Diagnostics.RuntimePath,
+          SelectedPath = seedPath,
           ShowNewFolderButton = false
         };
 

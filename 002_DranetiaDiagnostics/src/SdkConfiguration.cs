@@ -28,12 +28,12 @@ namespace Dranetia.Diagnostics
         {
             try
             {
-                var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(registryRoot);
-                if (key != null)
-                {
-                    // A value of another type gives null here, not the default.
-                    return key.GetValue(name, defaultValue) as string;
-                }
+                using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(registryRoot))
+                    if (key != null)
+                    {
+                        // A value of another type gives null here, not the default.
+                        return key.GetValue(name, defaultValue) as string;
+                    }
             }
             catch
             {
@@ -45,12 +45,12 @@ namespace Dranetia.Diagnostics
         {
             try
             {
-                var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(registryRoot);
-                if (key != null)
-                {
-                    // A non-DWORD value makes the cast throw, and the catch returns the default.
-                    return (int)key.GetValue(name, defaultValue);
-                }
+                using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(registryRoot))
+                    if (key != null)
+                    {
+                        // A non-DWORD value makes the cast throw, and the catch returns the default.
+                        return (int)key.GetValue(name, defaultValue);
+                    }
             }
             catch
             {

@@ -100,7 +100,7 @@ namespace Dranetia.Diagnostics
         result.ServicePack = GetManagementString(obj, "ServicePackMajorVersion", null);
         result.Version = GetManagementString(obj, "Version", null);
         // OSArchitecture values mentioning 64 count as 64-bit; anything else as 32-bit.
-        result.Bits = GetManagementString(obj, "OSArchitecture", null).Contains("64") ? 64 : 32;
+        result.Bits = GetManagementString(obj, "OSArchitecture", "").Contains("64") ? 64 : 32;
         break;
       }
       return result;

@@ -80,8 +80,8 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
             {
                 clips.Sort(); 
 
-                // start with last, so that maybe longer one comes first
-                retVal = clips[clips.Count - 1];
+                // Start with the first: the earliest start and, among those, the longest one
+                retVal = clips[0];
                 foreach (DranetiaClip clip in clips)
                 {
                     // Sorted by start, so once a clip starts after the merged end, no later clip

@@ -142,7 +142,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
             VxSdkNet.DataInterface sampleInterface = _sdkCamera.DataInterfaces.FirstOrDefault(iface => (iface.DataEncodingId == ifaceType) &&
                                                                                (iface.SupportsMulticast == this.Camera.VideoCamera_Multicast)
                                                                      ) ??
-                              (this.Camera.VideoCamera_HighBandwidth ? _sdkCamera.DataInterfaces[0] : _sdkCamera.DataInterfaces[1]);
+                              (this.Camera.VideoCamera_HighBandwidth ? _sdkCamera.DataInterfaces[0] : _sdkCamera.DataInterfaces.ElementAtOrDefault(1));
 
             if (sampleInterface == null)
                 return;
@@ -202,7 +202,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
             VxSdkNet.DataInterface sampleInterface = _sdkCamera.DataInterfaces.FirstOrDefault(iface => (iface.DataEncodingId == ifaceType) &&
                                                                                (iface.SupportsMulticast == this.Camera.VideoCamera_Multicast)
                                                                  ) ??
-                              (this.Camera.VideoCamera_HighBandwidth ? _sdkCamera.DataInterfaces[0] : _sdkCamera.DataInterfaces[1]);
+                              (this.Camera.VideoCamera_HighBandwidth ? _sdkCamera.DataInterfaces[0] : _sdkCamera.DataInterfaces.ElementAtOrDefault(1));
 
             if (sampleInterface == null)
                 return;
@@ -332,7 +332,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                                 VxSdkNet.DataInterface sampleInterface = _sdkCamera.DataInterfaces.FirstOrDefault(iface => (iface.DataEncodingId == ifaceType) &&
                                                                                                    (iface.SupportsMulticast == this.Camera.VideoCamera_Multicast)
                                                                          ) ??
-                                                  (this.Camera.VideoCamera_HighBandwidth ? _sdkCamera.DataInterfaces[0] : _sdkCamera.DataInterfaces[1]);
+                                                  (this.Camera.VideoCamera_HighBandwidth ? _sdkCamera.DataInterfaces[0] : _sdkCamera.DataInterfaces.ElementAtOrDefault(1));
                                 if (sampleInterface != null)
                                 {
                                     _viewer = new DranetiaViewer(panelCameraEditor, _sdkCamera, sampleInterface);
@@ -437,9 +437,9 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                     var streams = _sdkCamera.DataInterfaces.Where(iface => iface.Protocol == VxSdkNet.DataInterface.StreamProtocols.RtspRtp).ToList();
                     if (streams.All(iface => iface.SupportsMulticast) || streams.All(iface => !iface.SupportsMulticast))
                     {
-                        // streams[0] is read whenever the All checks pass, and All is true on an
-                        // empty list.
-                        Camera.VideoCamera_Multicast = streams[0].SupportsMulticast;
+                        // All is true on an empty list too; a camera with no RTSP stream keeps its mode.
+                        if (streams.Count > 0)
+                            Camera.VideoCamera_Multicast = streams[0].SupportsMulticast;
                         grpMode.Enabled = false;
                     }
 
@@ -450,7 +450,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                         VxSdkNet.DataInterface sampleInterface = _sdkCamera.DataInterfaces.FirstOrDefault(iface => (iface.DataEncodingId == ifaceType) &&
                                                                                            (iface.SupportsMulticast == this.Camera.VideoCamera_Multicast)
                                                                  ) ??
-                                          (this.Camera.VideoCamera_HighBandwidth ? _sdkCamera.DataInterfaces[0] : _sdkCamera.DataInterfaces[1]);
+                                          (this.Camera.VideoCamera_HighBandwidth ? _sdkCamera.DataInterfaces[0] : _sdkCamera.DataInterfaces.ElementAtOrDefault(1));
                         if (sampleInterface != null)
                         {
                             _viewer = new DranetiaViewer(panelCameraEditor, _sdkCamera, sampleInterface);

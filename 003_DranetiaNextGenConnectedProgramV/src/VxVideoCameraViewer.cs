@@ -9,6 +9,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -401,7 +402,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 {
                     // On activation the viewer returns to live unless it was in playback, in which
                     // case the clip is sought again.
-                    if (!_viewer.IsStreamPlayback())
+                    if (_viewer?.IsStreamPlayback() != true)
                         OnLive();
                     else
                         ReactivatePlaybackStream();
@@ -409,11 +410,12 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 else
                 {
                     // The flag marks the stop as caused by deactivation, not by the user.
-                    _viewer.FromControlDeactivated = true;
+                    if (_viewer != null)
+                        _viewer.FromControlDeactivated = true;
                     _viewer?.Stop();
                 }
 
-                UpdateUI(_viewer.IsStreamPlayback());
+                UpdateUI(_viewer?.IsStreamPlayback() == true);
             }
             catch (Exception e)
             {
@@ -998,9 +1000,9 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 return false;
             var stream = await response.Content.ReadAsByteArrayAsync();
 
-            // FileMode.Append adds to any file that already has the same name rather than
-            // replacing it.
-            using (BinaryWriter fileSnap = new BinaryWriter(new FileStream(_snapshotImagePath, FileMode.Append, FileAccess.Write)))
+            // FileMode.Create replaces a file of the same name, such as an earlier snapshot taken
+            // in the same second.
+            using (BinaryWriter fileSnap = new BinaryWriter(new FileStream(_snapshotImagePath, FileMode.Create, FileAccess.Write)))
             {
                 fileSnap.Write(stream);
                 fileSnap.Close();
@@ -1041,7 +1043,8 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 }
             }
 
-            // Each part is appended in turn to the same file.
+            // Each part is appended in turn to the same file, started anew for this snapshot.
+            File.Delete(_snapshotImagePath);
             foreach (var imageBytes in listBytes)
             {
                 using (BinaryWriter fileSnap = new BinaryWriter(new FileStream(_snapshotImagePath, FileMode.Append, FileAccess.Write)))
@@ -1251,7 +1254,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 // with BeginInvoke rather than set directly.
                 BeginInvoke(new MethodInvoker(() =>
                 {
-                    timeStampLabel.Text = _viewer.LastUtcTimeStamp.ToLocalTime().ToString("s");
+                    timeStampLabel.Text = mediaEvent.Timestamp.ToLocalTime().ToString("s");
                 }));
 
                 if (!_viewer.IsStreamPlayback()) // just live view; no need to update playback slider.
@@ -1266,12 +1269,12 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 if (seconds < (-2))
                 {
                     seconds = RecordedVideoTrack.Minimum;
-                    OnStop();
+                    BeginInvoke(new MethodInvoker(OnStop));
                 }
                 else if (seconds >= RecordedVideoTrack.Maximum)
                 {
                     seconds = RecordedVideoTrack.Maximum;
-                    OnStop();
+                    BeginInvoke(new MethodInvoker(OnStop));
                 }
 
                 if (seconds < 0)
@@ -1292,8 +1295,9 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                                                   RecordedVideoTrack.Value = seconds;
                                               }));
             }
-            catch
+            catch (Exception ex)
             {
+                Log.Exception(Log.Category.Error, ex);
             }
         }
 
@@ -1657,7 +1661,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 if (!form.Text.Contains("Select"))
                     return;
                 VideoCamera.CurrentPreset = form.OperatingPreset;
-                var sharedPreset = new SharedPreset("PRESET", PtzControl?.Presets.FirstOrDefault(p => p.Name.Contains(VideoCamera.CurrentPreset.ToString())));
+                var sharedPreset = new SharedPreset("PRESET", PtzControl?.Presets.FirstOrDefault(p => Regex.IsMatch(p.Name, @"(?<!\d)" + VideoCamera.CurrentPreset + @"(?!\d)")));
                 GotoPreset(sharedPreset);
             }
             else

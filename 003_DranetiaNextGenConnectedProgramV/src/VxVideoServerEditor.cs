@@ -85,6 +85,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
       try
       {
         Cursor.Current = Cursors.WaitCursor;
+        _system?.Dispose();
         // The licence key is read from an attribute on this assembly; if the attribute is absent,
         // null is passed to VXSystem.
         var licenseAttribute = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(DranetiaLicenseKey), false).Cast<DranetiaLicenseKey>().FirstOrDefault();
@@ -119,7 +120,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
       // If the constructor threw, _system may be null or still hold an earlier instance.
       if (!success)
       {
-        _system.Dispose();
+        _system?.Dispose();
         _system = null;
 
         // If an exception was thrown, result still holds its initial 0 or the last login result,
@@ -198,12 +199,12 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
           var camera = obj as DranetiaCamera;
           if (camera != null)
           {
-            // Add throws on a duplicate guid, and the catch then returns an empty list.
-            existingCameras.Add(camera.VideoCamera_VxGuid, camera);
+            // A camera without a guid matches no source; of two sharing one, the later is updated.
+            if (!string.IsNullOrEmpty(camera.VideoCamera_VxGuid))
+              existingCameras[camera.VideoCamera_VxGuid] = camera;
+            // Counts the cameras of the container, not its other children.
+            originalCameras++;
           }
-
-          // Counts every child of the container, cameras or not.
-          originalCameras++;
         }
 
         HashSet<string> cameraGuids = new HashSet<string>();
@@ -256,7 +257,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
     /// </summary>
     public override void Saving(object sender, SaveObjectEventArgs args)
     {
-      if (_server != null && _server.Template)
+      if ((DataObject as DranetiaVideoServer)?.Template == true)
       {
         base.Saving(sender, args);
         return;
@@ -291,6 +292,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
       catch (Exception ex)
       {
         Log.Exception(Log.Category.Operator, ex);
+        args.CancelArgs.Cancel = true;
       }
     }
 
@@ -305,8 +307,8 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
 
     private void ServerEditor_Load(object sender, EventArgs e)
     {
-      // _server is set only by IsUnitPresent, so this runs only if that has already run.
-      if (_server != null && _server.Template)
+      // _server is set only by IsUnitPresent, which has not run yet, so the edited object is read.
+      if ((DataObject as DranetiaVideoServer)?.Template == true)
       {
         importCameraBtn.Enabled = false;
         connectServerBtn.Enabled = false;

@@ -243,16 +243,17 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                         // detaches it, so it is not added twice across one load.
                         ClientServerConnection.LostServerCommunication += new EventHandler(this.ClientServerConnection_LostServerCommunication);
 
-                        // Kill the timer
-                        if (_commTimer != null)
+                        StartProcess();
+
+                        // Kill the timer once the driver is loaded. A driver that failed to load is
+                        // released with the connection, and the next tick tries again.
+                        if (!_loaded)
+                            CleanUp(true);
+                        else if (_commTimer != null)
                         {
-                            // The timer is disposed before StartProcess, so no retries follow even
-                            // if loading the driver fails and _loaded stays false.
                             _commTimer.Dispose();
                             _commTimer = null;
                         }
-
-                        StartProcess();
                     }
                 }
                 catch (Exception ex)

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using VxSdkNet;
 using static VxSdkNet.Filters;
 using Dranetia.NextGenConnectedProgram.Video.Objects;
@@ -31,8 +32,8 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
         private static readonly Dictionary<int, ServerObject> DranetiaCollection = new Dictionary<int, ServerObject>();
 
         /// <summary>
-        /// Holds the most recent VXSystem created by GetServerObject. DoEndCameraRecord reuses it
-        /// whatever server the camera belongs to, and it is overwritten on each new login.
+        /// Holds the most recent VXSystem created by GetServerObject; it is overwritten on each new
+        /// login.
         /// </summary>
         private VXSystem _sdkSystem;
 
@@ -91,11 +92,11 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
 
                     if (ptz != null)
                     {
-                        // Presets are matched by substring, not exact name. Preset 1 therefore
-                        // also matches a name containing "10" or "12", and the first one in SDK
-                        // order wins. When nothing matches, nothing is triggered and nothing is
-                        // logged.
-                        var preset = ptz.Presets.FirstOrDefault(p => p.Name.Contains(currentPreset.ToString()));
+                        // Presets are matched by the number in their name, not next to other
+                        // digits, so preset 1 does not match "Preset 10" or "Preset 12"; the first
+                        // one in SDK order wins. When nothing matches, nothing is triggered and
+                        // nothing is logged.
+                        var preset = ptz.Presets.FirstOrDefault(p => Regex.IsMatch(p.Name, @"(?<!\d)" + currentPreset + @"(?!\d)"));
                         if (preset != null)
                         {
                             var result = ptz.TriggerPreset(preset);
@@ -142,9 +143,9 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
 
                     if (ptz != null)
                     {
-                        // Uses the same substring match as presets. Pattern 2 would also match a
-                        // name such as "Pattern 12", and only the first match is triggered.
-                        var patt = ptz.Patterns.FirstOrDefault(p => p.Name.Contains(pattern.ToString()));
+                        // Uses the same number match as presets, so pattern 2 does not match
+                        // "Pattern 12", and only the first match is triggered.
+                        var patt = ptz.Patterns.FirstOrDefault(p => Regex.IsMatch(p.Name, @"(?<!\d)" + pattern + @"(?!\d)"));
                         if (patt != null)
                         {
                             var result = ptz.TriggerPattern(patt);
@@ -416,8 +417,12 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                         }
                     }    
                 }
-                // This is logged even when AddSchedule did not succeed, and the camera is then
-                // still marked as recording.
+                else
+                {
+                    // A schedule the system refused records nothing, so the camera is not marked.
+                    WriteRecordEndData(camera);
+                    return;
+                }
                 Log.Verbose(Log.Category.Manual, "Recording started on {0}, camera {1} pre/post: {2}, {3}", dranetiaServer.BriefInfo, cam.VideoCamera_Socket, preAlarmTime, postAlarmTime);
 
                 lock (_eventSync)
@@ -456,29 +461,19 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
             try
             {
                 var cam = (DranetiaCamera)camera;
-                // If no system has been created yet, for example after a restart, it logs in just
-                // to delete the schedule. Only a successful login is kept in _sdkSystem.
-                if (_sdkSystem == null)
-                {
-                    var dranetiaServer =
-                        ClientServerConnection.Instance.FindObject(typeof(DranetiaVideoServer), camera.ServerID) as
-                        DranetiaVideoServer;
-                    if (dranetiaServer != null)
-                    {
-                        var key = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(DranetiaLicenseKey), false).Cast<DranetiaLicenseKey>().FirstOrDefault();
-                        var sdkSystem = new VXSystem(dranetiaServer.IPAddress, dranetiaServer.RemotePort, true, key?.LicenseKey);
-                        var result = sdkSystem.Login(dranetiaServer.UserID, dranetiaServer.DecodedPassword);
-                        if (result == Results.Value.Success || result == Results.Value.LicenseWarning)
-                            _sdkSystem = sdkSystem;
-                    }
-                }
+                // The camera's own server's system is used; if it is not connected yet, for
+                // example after a restart, GetServerObject logs in.
+                var dranetiaServer =
+                    ClientServerConnection.Instance.FindObject(typeof(DranetiaVideoServer), camera.ServerID) as
+                    DranetiaVideoServer;
+                var vxSystem = dranetiaServer == null ? null : GetServerObject(dranetiaServer)?.VxSystem;
 
-                if (_sdkSystem != null)
+                if (vxSystem != null)
                 {
-                    var sdkCamera = _sdkSystem.GetDataSources(new Dictionary<Value, string> { }).FirstOrDefault(ds => ds.Id == cam.VideoCamera_VxGuid);
+                    var sdkCamera = vxSystem.GetDataSources(new Dictionary<Value, string> { }).FirstOrDefault(ds => ds.Id == cam.VideoCamera_VxGuid);
                     if (sdkCamera != null)
                     {
-                        DeleteScheduleFromVx(sdkCamera, _sdkSystem);
+                        DeleteScheduleFromVx(sdkCamera, vxSystem);
                     }
                 }
             }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Dranetia.NextGenConnectedProgram.Video.Client;
 using Dranetia.NextGenConnectedProgram.Video.Objects;
 using SoftwareHouse.CrossFire.Client.ClientComponentsFramework;
@@ -21,6 +22,7 @@ namespace Dranetia.Tests
     {
         static readonly int Port = TestStore.FreePort();
         readonly string dir = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"));
+        readonly string file;
         // The texts of the message boxes that the editors showed; the tests close them, as a user would.
         readonly List<string> messages = new List<string>();
         readonly VxVideoServerClientComponent serverComponent = new VxVideoServerClientComponent();
@@ -32,7 +34,7 @@ namespace Dranetia.Tests
             // As the client does at start: the camera component starts the client's logging.
             cameraComponent = new VxVideoCameraClientComponent();
             Directory.CreateDirectory(dir);
-            var file = Path.Combine(dir, "systems.xml");
+            file = Path.Combine(dir, "systems.xml");
             const string unicast = "<DataInterface encoding='primary' width='1920' height='1080' framerate='30' format='H264'/>" +
                                    "<DataInterface encoding='secondary' width='640' height='360' framerate='15' format='H264'/>";
             var multicast = unicast.Replace("<DataInterface ", "<DataInterface multicast='true' ");
@@ -196,14 +198,14 @@ namespace Dranetia.Tests
         public void SavingNeedsALoginButATemplateDoesNot()
         {
             Edit<VxVideoServerEditor>(serverComponent, new DranetiaVideoServer { Name = "Plain" }, (form, editor) => Save(form));
-            // A template connects nowhere (it has no address) and is saved all the same.
+            // A template can't connect, and is saved all the same.
             Edit<VxVideoServerEditor>(serverComponent, new DranetiaVideoServer { Name = "Template", Template = true }, (form, editor) =>
             {
-                Click(editor, "connectServerBtn");
+                Assert.False(Field<Button>(editor, "connectServerBtn").Enabled);
                 Save(form);
             });
 
-            Assert.Equal(new[] { "Please connect to the server and try it again", "Unknown error occured" }, messages);
+            Assert.Equal(new[] { "Please connect to the server and try it again" }, messages);
             Assert.Null(Stored<DranetiaVideoServer>("Plain"));
             var template = Stored<DranetiaVideoServer>("Template");
             Assert.True(template.Template);
@@ -223,6 +225,21 @@ namespace Dranetia.Tests
                 var viewer = Field<DranetiaViewer>(editor, "_viewer");
                 Assert.Equal(VxSdkNet.MediaControl.Modes.Live, viewer.StreamMode);
                 Assert.Equal("primary", viewer._mediaControl.DataInterface.DataEncodingId);
+            });
+
+            // A camera with one stream, and that one not RTSP: the editor still loads, and low
+            // bandwidth finds no stream to preview.
+            var doc = XDocument.Load(file);
+            var dock = doc.Descendants("DataSource").Single(d => (string)d.Attribute("id") == "c-2");
+            dock.Elements("DataInterface").Last().Remove();
+            dock.Element("DataInterface").SetAttributeValue("protocol", "MjpegPull");
+            doc.Save(file);
+            Edit<VxVideoCameraEditor>(cameraComponent, Stored<DranetiaCamera>("Dock"), (form, editor) =>
+            {
+                Assert.Equal("127.0.0.1:8082", Text(editor, "lblSocket"));
+                Assert.False(Field<GroupBox>(editor, "grpMode").Enabled);
+                Field<RadioButton>(editor, "lowBandwidthRadioButton").PerformClick();
+                Assert.Null(Field<DranetiaViewer>(editor, "_viewer"));
             });
         }
 

@@ -120,6 +120,13 @@ namespace Dranetia.Tests
         Assert.DoesNotContain("ServerComponents", log);
         Assert.DoesNotContain("[ERROR] The file", log);
         Assert.Contains("[ERROR] Dranetia driver V9.9.1 can only run with C-CURE 9000 V2.90", log);
+
+        // A missing driver assembly is reported, and the registry section still follows.
+        form.tbxMessages.Clear();
+        File.Delete(Path.Combine(client, "CrossFire", "Dranetia.NextGenConnectedProgram.Video.Objects.dll"));
+        Diagnostics.Diagnostics.RunInstallationDiagnostic();
+        Assert.Contains("[ERROR] The file \"" + Path.Combine(client, "CrossFire", "Dranetia.NextGenConnectedProgram.Video.Objects.dll") + "\" does not exist", Log);
+        Assert.Contains("LoggingDir: /var/log/dranetia", Log);
       }
       finally
       {
@@ -139,6 +146,25 @@ namespace Dranetia.Tests
       Assert.Throws<Diagnostics.Diagnostics.CancelException>(() => Diagnostics.Diagnostics.RunInstallationDiagnostic());
       Assert.Contains("Hardware", Log);
       Assert.DoesNotContain(" OS ", Log);
+
+      // A cancelled folder dialog chooses no path, so the next click asks again.
+      form.Show();
+      Diagnostics.Diagnostics.RuntimePath = null;
+      var dialogs = 0;
+      using (TestStore.CloseDialogs(f => dialogs++))
+      {
+        form.AcceptButton.PerformClick();
+        form.AcceptButton.PerformClick();
+      }
+      Assert.Equal(2, dialogs);
+      Assert.Null(Diagnostics.Diagnostics.RuntimePath);
+
+      // A click right after the start, before the worker runs, aborts the run.
+      Diagnostics.Diagnostics.RuntimePath = dir;
+      form.AcceptButton.PerformClick();
+      form.AcceptButton.PerformClick();
+      Assert.False(MainForm.backgroundWorker.IsBusy);
+      Assert.Contains("Diagnostic aborted by the user", Log);
     }
 
     [Fact]

@@ -170,6 +170,14 @@ namespace Dranetia.Tests
         public void RecordMakesAndLinksTheScheduleAndEndRecordDeletesIt()
         {
             Started();
+            // A second system, logged in after the first: end record still looks in the camera's own.
+            var port2 = TestStore.FreePort();
+            var doc = XDocument.Load(vx);
+            doc.Root.Add(XElement.Parse(string.Format("<System id='s2' name='Lab 2' version='3.2' address='127.0.0.1' port='{0}' graceEnd='2099-01-01T00:00:00Z'><User name='admin' password='admin'/></System>", port2)));
+            doc.Save(vx);
+            Assert.Null(new DranetiaVideoServer { Name = "VX2", IPAddress = "127.0.0.1", RemotePort = port2, UserID = "admin", Password = "admin", PollPeriod = 30, CommFailDelay = 10 }.Persist());
+            Until(() => Journal.Contains("Video server 'VX2'"));
+
             Request("record 1");
             Until(() => Camera(1).Recording);
             var schedule = Vx().Element("Schedule");
@@ -185,6 +193,11 @@ namespace Dranetia.Tests
         [Fact]
         public void PresetAndPatternRunOnTheCameraPtz()
         {
+            // Numbers that hold the requested one come first.
+            var doc = XDocument.Load(vx);
+            var lobby = doc.Descendants("DataSource").First();
+            lobby.AddFirst(new XElement("Preset", new XAttribute("name", "Preset 12 Gate")), new XElement("Pattern", new XAttribute("name", "Pattern 12 Loop")));
+            doc.Save(vx);
             Started();
             Request("preset 1 2");
             Until(() => (string)Vx().Element("DataSource").Attribute("ptzAction") == "TriggerPreset Preset 2 Desk");
@@ -217,7 +230,13 @@ namespace Dranetia.Tests
             File.WriteAllText(Path.Combine(dir, "services", "CrossFireServerComponentFramework.service"), "ServiceName=CrossFireServerComponentFramework\nPid=" + pid + "\n");
             File.WriteAllText(Path.Combine(dir, "server.pid"), pid);
             var run = new Thread(() => ServiceBase.Run(new Srv.DriverService()));
+            // The driver fails to load from a store it can't read, and loads on a later try.
+            var store = Path.Combine(dir, "objects.xml");
+            var objects = File.ReadAllText(store);
+            File.WriteAllText(store, "<broken");
             run.Start();
+            Thread.Sleep(1500);
+            File.WriteAllText(store, objects);
             var trace = Srv.VxVideoDriverService.DranetiaServerTraceSwitch;
             try
             {
@@ -257,6 +276,7 @@ namespace Dranetia.Tests
                 Func<string> text = () => { using (var r = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) return r.ReadToEnd(); };
                 Assert.Contains("warning line", text());
                 Assert.DoesNotContain("info line", text());
+                Assert.Null(Record.Exception(() => server::Dranetia.Log.Exception(server::Dranetia.Log.Category.General, new Exception("bad {value}"))));
 
                 var block = new string('x', 300 * 1024);
                 for (int i = 0; i < 5; i++)

@@ -63,7 +63,7 @@ namespace Dranetia.Tests
                                    "<DataInterface encoding='secondary' width='640' height='360' framerate='15' format='H264'/>";
             File.WriteAllText(vxFile, $@"<VxSystems><System id='s1' name='Test VX' version='3.2' address='127.0.0.1' port='{Port}' graceEnd='{ago(-720)}'>
 <User name='admin' password='pw'/>
-<DataSource id='ds-ptz' name='Lobby' number='1' ip='127.0.0.1' state='Online' ptz='true'>{streams}<Preset name='Preset 1 Door'/><Preset name='Preset 2 Desk'/><Pattern name='Tour'/>
+<DataSource id='ds-ptz' name='Lobby' number='1' ip='127.0.0.1' state='Online' ptz='true'>{streams}<Preset name='Preset 12 Gate'/><Preset name='Preset 1 Door'/><Preset name='Preset 2 Desk'/><Pattern name='Tour'/>
 <Clip start='{ago(3)}' end='{ago(2)}' type='Motion'/><Clip start='{ago(1)}' type='Continuous'/></DataSource>
 <DataSource id='ds-off' name='Store' number='2' ip='127.0.0.1' state='Offline'>{streams}</DataSource>
 </System></VxSystems>");
@@ -233,6 +233,26 @@ namespace Dranetia.Tests
                 Assert.Same(motion, viewer.CurrentClip);
                 Assert.Equal(3600, viewer.RecordedVideoTrack.Maximum);
 
+                // Played to its end, the clip stops on the window's thread.
+                var crossThreadChecks = Control.CheckForIllegalCrossThreadCalls;
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    viewer.RecordedVideoTrack.Value = 3597;
+                    typeof(TrackBar).GetMethod("OnScroll", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(viewer.RecordedVideoTrack, new object[] { EventArgs.Empty });
+                    Until(() => viewer.PlayButton.Enabled && !viewer.PauseButton.Enabled);
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = crossThreadChecks;
+                }
+
+                // Over four hours the match starts at the earliest clip and ends at the gap after it.
+                var server = (DranetiaVideoServer)ClientServerConnection.Instance.FindObject(typeof(DranetiaVideoServer), "Name = ?", "VX");
+                var match = DranetiaClip.GetMatchingClip(new ClipTime(DateTime.UtcNow.AddHours(-4), DateTime.UtcNow, true), server, Stored("Lobby"));
+                Assert.Equal(new[] { motion.TimeRange.StartUTC, motion.TimeRange.EndUTC }, new[] { match.TimeRange.StartUTC, match.TimeRange.EndUTC });
+
                 viewer.StartPlayback(new DranetiaClip());
                 Assert.Equal("Clip not found.", Find(viewer, "warningLabel").Text);
             });
@@ -297,8 +317,8 @@ namespace Dranetia.Tests
         {
             WithViewer("Lobby", viewer =>
             {
-                Assert.Equal(new[] { "Preset 1 Door", "Preset 2 Desk" }, viewer.Presets.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
-                viewer.Presets.DropDownItems[1].PerformClick();
+                Assert.Equal(new[] { "Preset 12 Gate", "Preset 1 Door", "Preset 2 Desk" }, viewer.Presets.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                viewer.Presets.DropDownItems[2].PerformClick();
                 Assert.Equal("TriggerPreset Preset 2 Desk", PtzAction);
                 var presets = (ToolStripMenuItem)Find(viewer, "pnlView").ContextMenuStrip.Items["presetsToolStripMenuItem"];
                 presets.DropDownItems["selectPresetsToolStripMenuItem"].PerformClick();
