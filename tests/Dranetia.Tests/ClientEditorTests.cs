@@ -227,18 +227,20 @@ namespace Dranetia.Tests
                 Assert.Equal("primary", viewer._mediaControl.DataInterface.DataEncodingId);
             });
 
-            // A camera with one stream, and that one not RTSP: the editor still loads, and low
-            // bandwidth finds no stream to preview.
+            // Saved for low bandwidth, the camera now has one stream, and that one not RTSP: the
+            // editor still loads, with no stream to preview.
             var doc = XDocument.Load(file);
             var dock = doc.Descendants("DataSource").Single(d => (string)d.Attribute("id") == "c-2");
             dock.Elements("DataInterface").Last().Remove();
             dock.Element("DataInterface").SetAttributeValue("protocol", "MjpegPull");
             doc.Save(file);
+            var camera = Stored<DranetiaCamera>("Dock");
+            camera.VideoCamera_HighBandwidth = false;
+            ClientServerConnection.Instance.PersistObject(camera);
             Edit<VxVideoCameraEditor>(cameraComponent, Stored<DranetiaCamera>("Dock"), (form, editor) =>
             {
                 Assert.Equal("127.0.0.1:8082", Text(editor, "lblSocket"));
                 Assert.False(Field<GroupBox>(editor, "grpMode").Enabled);
-                Field<RadioButton>(editor, "lowBandwidthRadioButton").PerformClick();
                 Assert.Null(Field<DranetiaViewer>(editor, "_viewer"));
             });
         }
