@@ -11,6 +11,7 @@ using SoftwareHouse.CrossFire.Common.ClientInterfaceLayer;
 using SoftwareHouse.CrossFire.Common.DataServiceLayer;
 using SoftwareHouse.CrossFire.Common.VideoObjects;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 
 namespace Dranetia
 {
@@ -105,6 +106,15 @@ namespace Dranetia
 				}
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Whether a preset or pattern name holds the number, not next to other digits, so 1
+		/// matches "Preset 1 Door" but not "Preset 12".
+		/// </summary>
+		public static bool NameHasNumber(string name, int number)
+		{
+			return Regex.IsMatch(name, @"(?<!\d)" + number + @"(?!\d)");
 		}
 
 		public static bool Ping(string ipAddress)

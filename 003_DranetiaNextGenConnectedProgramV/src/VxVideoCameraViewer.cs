@@ -9,7 +9,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -1661,7 +1660,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 if (!form.Text.Contains("Select"))
                     return;
                 VideoCamera.CurrentPreset = form.OperatingPreset;
-                var sharedPreset = new SharedPreset("PRESET", PtzControl?.Presets.FirstOrDefault(p => Regex.IsMatch(p.Name, @"(?<!\d)" + VideoCamera.CurrentPreset + @"(?!\d)")));
+                var sharedPreset = new SharedPreset("PRESET", PtzControl?.Presets.FirstOrDefault(p => Utils.NameHasNumber(p.Name, VideoCamera.CurrentPreset)));
                 GotoPreset(sharedPreset);
             }
             else

@@ -313,10 +313,14 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                 {
                     Trace.WriteLine(String.Format(CultureInfo.InvariantCulture, "Enter:  DriverService.StartProcess()"));
 
-                    _traceLogger = new ErrorLogger(true);
                     // The logger's trace-level updates are sent to TraceSwitchEventHandler, which
-                    // adjusts switches on the driver type.
-                    _traceLogger.TraceLevelUpdatedEvent += new ErrorLoggerBase.TraceLevelUpdatedEventHandler(this.TraceSwitchEventHandler);
+                    // adjusts switches on the driver type. A retry after a failed load keeps the
+                    // logger that CleanUp(true) left.
+                    if (_traceLogger == null)
+                    {
+                        _traceLogger = new ErrorLogger(true);
+                        _traceLogger.TraceLevelUpdatedEvent += new ErrorLoggerBase.TraceLevelUpdatedEventHandler(this.TraceSwitchEventHandler);
+                    }
                     
                     _driverInstance = new VxVideoDriverService();
                     // _loaded is set only after Connect returns; if Connect throws, the flag stays

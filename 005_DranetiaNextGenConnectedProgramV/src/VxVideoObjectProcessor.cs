@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using VxSdkNet;
 using static VxSdkNet.Filters;
 using Dranetia.NextGenConnectedProgram.Video.Objects;
@@ -30,12 +29,6 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
         /// the dictionary itself.
         /// </summary>
         private static readonly Dictionary<int, ServerObject> DranetiaCollection = new Dictionary<int, ServerObject>();
-
-        /// <summary>
-        /// Holds the most recent VXSystem created by GetServerObject; it is overwritten on each new
-        /// login.
-        /// </summary>
-        private VXSystem _sdkSystem;
 
         /// <summary>
         /// Serialises camera state changes with their persistence, so that record, end-record,
@@ -96,7 +89,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                         // digits, so preset 1 does not match "Preset 10" or "Preset 12"; the first
                         // one in SDK order wins. When nothing matches, nothing is triggered and
                         // nothing is logged.
-                        var preset = ptz.Presets.FirstOrDefault(p => Regex.IsMatch(p.Name, @"(?<!\d)" + currentPreset + @"(?!\d)"));
+                        var preset = ptz.Presets.FirstOrDefault(p => Utils.NameHasNumber(p.Name, currentPreset));
                         if (preset != null)
                         {
                             var result = ptz.TriggerPreset(preset);
@@ -145,7 +138,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                     {
                         // Uses the same number match as presets, so pattern 2 does not match
                         // "Pattern 12", and only the first match is triggered.
-                        var patt = ptz.Patterns.FirstOrDefault(p => Regex.IsMatch(p.Name, @"(?<!\d)" + pattern + @"(?!\d)"));
+                        var patt = ptz.Patterns.FirstOrDefault(p => Utils.NameHasNumber(p.Name, pattern));
                         if (patt != null)
                         {
                             var result = ptz.TriggerPattern(patt);
@@ -191,17 +184,17 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                 // The license key comes from an attribute on this assembly. When that attribute is
                 // absent, null is passed to the SDK.
                 var key = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(DranetiaLicenseKey), false).Cast<DranetiaLicenseKey>().FirstOrDefault();
-                _sdkSystem = new VXSystem(dranetiaServer.IPAddress, dranetiaServer.RemotePort, true, key?.LicenseKey);
+                var sdkSystem = new VXSystem(dranetiaServer.IPAddress, dranetiaServer.RemotePort, true, key?.LicenseKey);
     
-                Results.Value result = _sdkSystem.Login(dranetiaServer.UserID, dranetiaServer.DecodedPassword);
+                Results.Value result = sdkSystem.Login(dranetiaServer.UserID, dranetiaServer.DecodedPassword);
                 // LicenseWarning is accepted as a successful login, so the server is cached and
                 // used while the grace period runs.
                 if (result == Results.Value.Success || result == Results.Value.LicenseWarning)
                 {
-                    retVal = new ServerObject(dranetiaServer, _sdkSystem);
+                    retVal = new ServerObject(dranetiaServer, sdkSystem);
                     Log.Info(Log.Category.Generic, "Starting Dranetia system {0}, {1}", dranetiaServer.Name, dranetiaServer.IPAddress);
                     if (result == Results.Value.LicenseWarning)
-                        Log.Warning(Log.Category.Generic, "No license found on system.  Grace period active until {0}", _sdkSystem.GraceLicenseExpirationTime.ToString("u"));
+                        Log.Warning(Log.Category.Generic, "No license found on system.  Grace period active until {0}", sdkSystem.GraceLicenseExpirationTime.ToString("u"));
                     lock (DranetiaCollection)
                     {
                         DranetiaCollection.Add(dranetiaServer.ObjectID, retVal);
@@ -216,8 +209,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                         dranetiaServer.UserID);
                     // A failed login leaves nothing cached, so the next call tries to log in
                     // again.
-                    _sdkSystem.Dispose();
-                    _sdkSystem = null;
+                    sdkSystem.Dispose();
                 }
             }
             return retVal;
