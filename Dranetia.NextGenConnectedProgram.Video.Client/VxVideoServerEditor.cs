@@ -330,12 +330,11 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
       if (_server != null)
       {
         _server.Online = importCameraBtn.Enabled = true;
-        _server.AlarmPort = _server.LivePort = 443;
+        _server.AlarmPort = _server.LivePort = DranetiaVideoServer.VxPortDefault;
         remotePortNUpdn.Enabled = false;
         remotePortNUpdn.ReadOnly = false;
-        remotePortNUpdn.Maximum = 65535 - 1;
-        // 1024 - 944 is 80, the same minimum the designer sets.
-        remotePortNUpdn.Minimum = 1024 - 944;
+        remotePortNUpdn.Maximum = DranetiaVideoServer.VxRemotePortMax;
+        remotePortNUpdn.Minimum = DranetiaVideoServer.VxRemotePortMin;
         remotePortNUpdn.OutOfRangeErrorText = @"Should be 443 for Vx type";
       }
     }
