@@ -37,8 +37,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 });
 
                 if (vxClips != null && vxClips.Count > 0)
-                    clips = vxClips.Select((v) => new { v, cliptime = new ClipTime(v.StartTime, v.EndTime, true) })
-                                .Select(c => new DranetiaClip(c.cliptime, c.v.EventType)).ToList();
+                    clips = vxClips.Select(v => new DranetiaClip(new ClipTime(v.StartTime, v.EndTime, true), v.EventType)).ToList();
             }
             catch (Exception e)
             {

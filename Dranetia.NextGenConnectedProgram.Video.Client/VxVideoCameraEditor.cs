@@ -651,7 +651,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                     // Let the user know VxSDK is in grace mode...
                     if (rc == VxSdkNet.Results.Value.GracePeriodActive)
                     {
-                        pbxWarning.Image = (Image)SystemIcons.Warning.ToBitmap();
+                        pbxWarning.Image = SystemIcons.Warning.ToBitmap();
                         pbxWarning.SizeMode = PictureBoxSizeMode.StretchImage;
                         // The expiry time is shown in the universal sortable "u" format.
                         labelGrace.Text = $"Grace period active until {system.GraceLicenseExpirationTime:u}";

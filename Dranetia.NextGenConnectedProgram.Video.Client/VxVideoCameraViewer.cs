@@ -439,8 +439,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
         {
             // The caller expects a synchronous path, so the async snapshot is run to completion
             // here. An empty string means it failed.
-            var b = AsyncHelpers.RunSync(GetSnapshot);
-            if (b)
+            if (AsyncHelpers.RunSync(GetSnapshot))
             {
                 Log.Info(Log.Category.Debug, string.Format("Snapshot saved at:{0}", _snapshotImagePath));
                 return _snapshotImagePath;

@@ -55,7 +55,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
 
             ServiceBase[] ServicesToRun;
 
-            ServicesToRun = new ServiceBase[] { new global::Dranetia.NextGenConnectedProgram.Video.Server.DriverService() };
+            ServicesToRun = new ServiceBase[] { new DriverService() };
             ServiceBase.Run(ServicesToRun);
         }
     }

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Globalization;
-using Dranetia.NextGenConnectedProgram.Video.Server;
 using SoftwareHouse.CrossFire.Server.VideoServerComponent;
 
 namespace Dranetia.NextGenConnectedProgram.Video.Server

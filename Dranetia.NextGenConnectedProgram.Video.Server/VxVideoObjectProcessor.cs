@@ -58,7 +58,6 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
             if (dranetiaCamera != null)
             {
                 var currentPreset = dranetiaCamera.CurrentPreset;
-                var dranetiaCam = (DranetiaCamera)camera;
                 var dranetiaServer = (DranetiaVideoServer)server;
                 try
                 {
@@ -70,7 +69,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                     }
                     // Fetches every data source on the server and filters by the stored VX id. An
                     // empty filter dictionary means no server-side filtering is done.
-                    var sdkCamera = serverObject.VxSystem.GetDataSources(new Dictionary<Value, string> { }).FirstOrDefault(ds => ds.Id == dranetiaCam.VideoCamera_VxGuid);
+                    var sdkCamera = serverObject.VxSystem.GetDataSources(new Dictionary<Value, string> { }).FirstOrDefault(ds => ds.Id == dranetiaCamera.VideoCamera_VxGuid);
                     if (sdkCamera == null)
                     {
                         Log.Error(Log.Category.Ptz, "DoCameraPreset: Camera object is null");
@@ -92,7 +91,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                         var preset = ptz.Presets.FirstOrDefault(p => Utils.NameHasNumber(p.Name, currentPreset));
                         if (preset != null)
                         {
-                            var result = ptz.TriggerPreset(preset);
+                            ptz.TriggerPreset(preset);
                             Log.Info(Log.Category.Ptz, "Triggered preset on camera {0} with preset:{1}", sdkCamera.Name, preset.Name);
                         }
                     }
@@ -111,7 +110,6 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
             if (dranetiaCamera != null)
             {
                 var pattern = dranetiaCamera.CurrentPattern;
-                var dranetiaCam = (DranetiaCamera)camera;
                 var dranetiaServer = (DranetiaVideoServer)server;
                 try
                 {
@@ -121,7 +119,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                         Log.Error(Log.Category.Ptz, "DoCameraPattern: Server object is null");
                         return;
                     }
-                    var sdkCamera = serverObject.VxSystem.GetDataSources(new Dictionary<Value, string> { }).FirstOrDefault(ds => ds.Id == dranetiaCam.VideoCamera_VxGuid);
+                    var sdkCamera = serverObject.VxSystem.GetDataSources(new Dictionary<Value, string> { }).FirstOrDefault(ds => ds.Id == dranetiaCamera.VideoCamera_VxGuid);
                     if (sdkCamera == null)
                     {
                         Log.Error(Log.Category.Ptz, "DoCameraPattern: Camera object is null");
@@ -141,7 +139,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Server
                         var patt = ptz.Patterns.FirstOrDefault(p => Utils.NameHasNumber(p.Name, pattern));
                         if (patt != null)
                         {
-                            var result = ptz.TriggerPattern(patt);
+                            ptz.TriggerPattern(patt);
                             Log.Info(Log.Category.Ptz, "Triggered pattern on camera {0} with preset:{1}", sdkCamera.Name, patt.Name);
                         }
                     }
