@@ -48,7 +48,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
             InitializeComponent();
             // The warning label is hidden until a specific message is shown.
             _ShowWarning(null);                 // hide warning label
-            this.Load += new EventHandler(SampleVideoCameraEditor_Load);
+            this.Load += new EventHandler(VxVideoCameraEditor_Load);
         }
 
         private readonly string[] _formats = new string[] { "Unknown", "H264", "H265", "Mpeg4", "Jpeg", "G711" };
@@ -94,18 +94,18 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
         /// <param name="e">not used</param>
         private void MulticastUnicastButton_Clicked(object sender, EventArgs e)
         {
-            RadioButton scalerButton = sender as RadioButton;
+            RadioButton radioButton = sender as RadioButton;
             bool dirty = false;
 
             // Checking one radio button raises CheckedChanged on both buttons of the group; the
             // one being unchecked returns here, so each change is handled once.
-            if (scalerButton != null && !scalerButton.Checked)
+            if (radioButton != null && !radioButton.Checked)
                 return;
 
             // The camera is only changed and the form marked dirty when the new button differs
             // from the stored mode, so the programmatic Checked assignments in SetGUIFromCamera do
             // not mark the form as changed.
-            if (scalerButton != null && scalerButton.Name == "multicastRadioButton" && this.Camera.VideoCamera_Multicast == false)
+            if (radioButton != null && radioButton.Name == "multicastRadioButton" && this.Camera.VideoCamera_Multicast == false)
             {
                 var form = (SoftwareHouse.CrossFire.Client.Core.FormTemplate)this.ParentForm;
                 if (form != null)
@@ -113,7 +113,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 this.Camera.VideoCamera_Multicast = true;
             }
 
-            if (scalerButton != null && scalerButton.Name == "unicastRadioButton" && this.Camera.VideoCamera_Multicast == true)
+            if (radioButton != null && radioButton.Name == "unicastRadioButton" && this.Camera.VideoCamera_Multicast == true)
             {
                 var form = (SoftwareHouse.CrossFire.Client.Core.FormTemplate)this.ParentForm;
                 if (form != null)
@@ -162,14 +162,14 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
         /// <param name="e">not used</param>
         private void QualityButton_Clicked(object sender, EventArgs e)
         {
-            RadioButton scalerButton = sender as RadioButton;
+            RadioButton radioButton = sender as RadioButton;
             bool dirty = false;
 
             // Handle the checked event once, not twice...
-            if (scalerButton != null && scalerButton.Checked == false)
+            if (radioButton != null && radioButton.Checked == false)
                 return;
 
-            if (scalerButton != null && scalerButton.Name == "highBandwidthRadioButton" && this.Camera.VideoCamera_HighBandwidth == false)
+            if (radioButton != null && radioButton.Name == "highBandwidthRadioButton" && this.Camera.VideoCamera_HighBandwidth == false)
             {
                 var form = (SoftwareHouse.CrossFire.Client.Core.FormTemplate)this.ParentForm;
                 if (form != null)
@@ -177,7 +177,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 this.Camera.VideoCamera_HighBandwidth = true;
             }
 
-            if (scalerButton != null && scalerButton.Name == "lowBandwidthRadioButton" && this.Camera.VideoCamera_HighBandwidth == true)
+            if (radioButton != null && radioButton.Name == "lowBandwidthRadioButton" && this.Camera.VideoCamera_HighBandwidth == true)
             {
                 var form = (SoftwareHouse.CrossFire.Client.Core.FormTemplate)this.ParentForm;
                 if (form != null)
@@ -374,7 +374,7 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
         /// Handles the invocation of the dialog box, which should be responsible for
         /// setting the controls at this point.
         /// </summary>
-        private void SampleVideoCameraEditor_Load(object sender, EventArgs e)
+        private void VxVideoCameraEditor_Load(object sender, EventArgs e)
         {
             string ifaceType;
 

@@ -313,16 +313,16 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
                 // If nothing matches, index 0 is used for high bandwidth and index 1 for low. The
                 // code assumes the list holds at least two interfaces whenever low bandwidth is
                 // requested.
-                DataInterface dataInteface = SelectedCamera.DataInterfaces.FirstOrDefault(
+                DataInterface dataInterface = SelectedCamera.DataInterfaces.FirstOrDefault(
                     iface => iface.DataEncodingId == ifaceType && iface.SupportsMulticast == VideoCamera.VideoCamera_Multicast)
 
                     ?? (VideoCamera.VideoCamera_HighBandwidth
                     ? SelectedCamera.DataInterfaces[0] // If the user selected hi-band, and there are no hi-bands available,then select the first interface
                     : SelectedCamera.DataInterfaces[1]); // If the user selected lo-band, and there are no lo-bands available, then select the second interface, assumed to be low-band
 
-                if (dataInteface == null) return;
+                if (dataInterface == null) return;
 
-                _viewer = new DranetiaViewer(pnlView, SelectedCamera, dataInteface);
+                _viewer = new DranetiaViewer(pnlView, SelectedCamera, dataInterface);
 
                 // If the media control fails to initialise, the viewer is kept but no timestamp
                 // subscription or PTZ controller is set up.
@@ -996,13 +996,13 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
             var response = await SendRequest(uri);
             if (response.StatusCode != HttpStatusCode.OK)
                 return false;
-            var stream = await response.Content.ReadAsByteArrayAsync();
+            var bytes = await response.Content.ReadAsByteArrayAsync();
 
             // FileMode.Create replaces a file of the same name, such as an earlier snapshot taken
             // in the same second.
             using (BinaryWriter fileSnap = new BinaryWriter(new FileStream(_snapshotImagePath, FileMode.Create, FileAccess.Write)))
             {
-                fileSnap.Write(stream);
+                fileSnap.Write(bytes);
                 fileSnap.Close();
             }
             return true;
@@ -1033,10 +1033,10 @@ namespace Dranetia.NextGenConnectedProgram.Video.Client
 
             foreach (var content in provider.Contents)
             {
-                var stream = await content.ReadAsByteArrayAsync();
-                if (stream != null)
+                var bytes = await content.ReadAsByteArrayAsync();
+                if (bytes != null)
                 {
-                    ImageByteArray imageByteArray = new ImageByteArray(stream, content.Headers);
+                    ImageByteArray imageByteArray = new ImageByteArray(bytes, content.Headers);
                     listBytes.Add(imageByteArray);
                 }
             }

@@ -75,15 +75,15 @@ namespace Dranetia
 			if (string.IsNullOrEmpty(value))
 				return string.Empty;
 
-			var lastBackSlash = value.LastIndexOf('/');
-			if (lastBackSlash <= 0)
+			var lastSlash = value.LastIndexOf('/');
+			if (lastSlash <= 0)
 				return string.Empty;
 			// Takes the segment between the last two slashes, including the last slash; "a/b/c"
 			// gives "b/".
-			var prevBackSlash = value.LastIndexOf('/', --lastBackSlash);
-			if (prevBackSlash <= 0)
+			var prevSlash = value.LastIndexOf('/', --lastSlash);
+			if (prevSlash <= 0)
 				return string.Empty;
-			return value.Substring(prevBackSlash + 1, lastBackSlash - prevBackSlash);
+			return value.Substring(prevSlash + 1, lastSlash - prevSlash);
 		}
 
 		public static string GetDevicesValue(string xml, string itemName)
