@@ -25,7 +25,7 @@ namespace Dranetia.Diagnostics
     {
       try
       {
-        var lormeza_gstreamer_bin_path = ProgramFilesx86() + "\\Dranetia\\LanneDex\\GStreamer\\bin\\";
+        var lormeza_gstreamer_bin_path = ProgramFilesx86() + "\\Dranetia\\SoftwareHouse\\GStreamer\\bin\\";
         if (Directory.Exists(lormeza_gstreamer_bin_path))
         {
           // Replaces PATH for this process with the GStreamer bin folder alone, so native
